@@ -51,6 +51,8 @@ public class CharacterController : MonoBehaviour
             _tier3 = true;
             _runSpeed += 1;
             _maxHealth += 50;
+            secondForm.SetActive(false);
+            thirdForm.SetActive(true);
         }
         _horizontal = Input.GetAxisRaw("Horizontal");
         _vertical = Input.GetAxisRaw("Vertical");
@@ -169,6 +171,10 @@ public class CharacterController : MonoBehaviour
         {
             _target = collision.gameObject;
             TakeDamage(10);
+        }
+        else if (collision.gameObject.tag == "Enemy")
+        {
+            _hit = true;
         }
     }
     

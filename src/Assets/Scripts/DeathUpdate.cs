@@ -24,7 +24,15 @@ public class DeathUpdate : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        
+        if (deadBool)
+        {
+            _timeLeft -= Time.deltaTime;
+            if (_timeLeft <= 0)
+            {
+                Respawn();
+                _timeLeft = _respawnCD;
+            }
+        }
     }
 
     public void OnDeath()

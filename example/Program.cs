@@ -18,7 +18,6 @@ for (int frame = 1; frame <= 1500 && SceneManager.GetActiveScene().buildIndex ==
 {
     var toward = (victim.deadBool ? exit.transform.position : victim.transform.position) - player.transform.position;
     Input.SetAxis("Horizontal", Math.Sign(Math.Round(toward.x, 1)));
-    Input.SetAxis("Vertical", Math.Sign(Math.Round(toward.y, 1)));
     Engine.Step(0.02f);
     if (frame % 50 == 0)
     {

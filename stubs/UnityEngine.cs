@@ -335,8 +335,11 @@ public class AudioSource : Behaviour
     {
         if (isPlaying)
         {
-            time = Math.Min(time + deltaTime, clip.length);
-            isPlaying = time < clip.length;
+            time += deltaTime;
+            if (time >= clip.length)
+            {
+                Stop();
+            }
         }
     }
 }

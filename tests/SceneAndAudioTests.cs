@@ -74,5 +74,7 @@ public class SceneAndAudioTests : FrameTest
         Run(1f);
         Assert.Equal(0.5f, audio.audioSourceMain.volume, 0.05f);
         Assert.False(audio.audioSourceStress.isPlaying);
+        audio.audioSourceStress = null;
+        audio.Stress();
     }
 }

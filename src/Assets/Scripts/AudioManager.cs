@@ -33,7 +33,7 @@ public class AudioManager : MonoBehaviour
 
     private void Update()
     {
-        if (audioSourceMain.time >= audioSourceMain.clip.length)
+        if (!audioSourceMain.isPlaying)
         {
             _currentTrack += 1;
             if (_currentTrack > musicList.Length - 1)
@@ -71,12 +71,15 @@ public class AudioManager : MonoBehaviour
     public void Stress()
     {
         audioSourceMain.volume = 0f;
-        audioSourceStress.time = skipTime;
-        if(!audioSourceStress.isPlaying)
+        if(audioSourceStress != null)
         {
-            audioSourceStress.Play();
+            audioSourceStress.time = skipTime;
+            if(!audioSourceStress.isPlaying)
+            {
+                audioSourceStress.Play();
+            }
+            audioSourceStress.volume = volume;
         }
-        audioSourceStress.volume = volume;
         _cooldown = 3f;
     }
 
